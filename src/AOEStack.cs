@@ -1,0 +1,52 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Collects objects on groundLayer within 4 units of the parent and exposes them through
+/// GetAOEList.
+/// </summary>
+public class AOEStack: MonoBehaviour {
+    List<GameObject> _AOEList;
+    List<GameObject> _AOEListD;
+    Collider[] groundCollisions;   // массив объектов полученных 
+                                   // при сканировании сферой
+    public LayerMask groundLayer;  // слой того, с чем сталкиваемся
+
+    public Transform groundCheck;  // объект, относительно которого проверяем сталкивается чтото сним
+    float groundCheckRadius = 4f;  // радиус сталкивания
+
+    public List<GameObject> GetAOEList()
+    {
+        // Null when the latest scan found nothing, so callers must check before use.
+        return _AOEList;
+    }
+    void Start(){
+        // Overrides any inspector value: the scan always centres on the parent, so this object
+        // needs one.
+        groundCheck = gameObject.transform.parent.transform;
+    }
+	void Update () {
+        StartCoroutine(TimeAOETarget());
+    }
+    IEnumerator TimeAOETarget()
+    { 
+        _AOEList = new List<GameObject>();
+        _AOEListD = new List<GameObject>();
+        // Получить все столкновения в заданном радиусе вокруг groundCheck
+        // вернет столкновения с объектами с определенным слоем здесь GroundLayer
+        groundCollisions = Physics.OverlapSphere(groundCheck.position, groundCheckRadius, groundLayer);
+
+        if (groundCollisions.Length > 0)
+        {
+            for (int ci = 0; ci < groundCollisions.Length; ci++)
+            {
+                GameObject target = groundCollisions[ci].gameObject;
+                _AOEListD.Add(target);
+            }
+            _AOEList.AddRange(_AOEListD);
+        }
+        else { _AOEList = _AOEListD = null; };
+        yield return new WaitForSeconds(0.5f);
+    }
+} 

@@ -44,9 +44,8 @@ public class EndGame : MonoBehaviour {
 	void Update () {
         if (count <= 0)
         {
-            // Only endPanelR is checked, so input is read only once it is active; until then this
-            // branch reopens panels each frame.
-            if (!endPanelR.activeSelf)
+            // Input is read once either end panel is open.
+            if (!endPanelR.activeSelf && !endPanelEstR.activeSelf)
             {
                 // The rating panels show whenever the estimate key exists, whatever its value.
                 // Without the key, GetInt returns 0, so the plain panels show.

@@ -342,9 +342,9 @@ public class Inventory : MonoBehaviour {
 		if(PlayerPrefs.HasKey ("toSessionSkill"))
 		{
 			string key = PlayerPrefs.GetString ("toSessionSkill");
-			indefinitelySkill = Resources.Load<GameObject>(key).GetComponent<Skills>();
-			heroInterfaceR.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
-			heroInterfaceL.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
+			toSessionSkill = Resources.Load<GameObject>(key).GetComponent<Skills>();
+			heroInterfaceR.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = toSessionSkill.nameSkill;
+			heroInterfaceL.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = toSessionSkill.nameSkill;
 		}
 	}
 	void Update()
@@ -662,10 +662,10 @@ public class Inventory : MonoBehaviour {
 			}
 			else if(drag.GetItem().type == "toSessionSkill") // Меняет скил вне боя.
 			{
-				indefinitelySkill = Resources.Load<GameObject>(drag.GetItem().prefab).GetComponent<Skills>();
-				indefinitelySkill.ReapingStrike ();
-				heroInterfaceR.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
-				heroInterfaceL.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
+				toSessionSkill = Resources.Load<GameObject>(drag.GetItem().prefab).GetComponent<Skills>();
+				toSessionSkill.ReapingStrike ();
+				heroInterfaceR.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = toSessionSkill.nameSkill;
+				heroInterfaceL.transform.Find("PanelSkills/toSession/Text").GetComponent<Text> ().text = toSessionSkill.nameSkill;
 				PlayerPrefs.SetString ("toSessionSkill", drag.GetItem().prefab);
 			}
 

@@ -101,7 +101,7 @@ public class Menu : MonoBehaviour
 
     public void BuyTime()
     {
-
+        GetComponent<PurchaseManager>().BuyConsumable(0);
     }
 
     public void AntiDrift()

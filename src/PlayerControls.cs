@@ -20,7 +20,7 @@ public class PlayerControls : MonoBehaviour {
 	/// <summary>
 	/// Indexed by enum value, so the order must match Axis and Key.
 	/// </summary>
-	static string[] NameAxises = { "Vertical", "Horizontal", "Mouse X", "Mouse Y" };
+	static string[] NameAxises = { "Horizontal", "Vertical", "Mouse X", "Mouse Y" };
 	static string[] NameActions = { "Forward", "Backward", "StrafeLeft", "StrafeRight", "SpeedOn", "SneakOn" };
 
 

@@ -195,8 +195,6 @@ public class СharacteristicsHero : MonoBehaviour
             // 3 and level 3 give 20 + 3 + 12 = 35.
             _health = health + vitality + (level - 1) * 6;
             health = health + vitality + (level - 1) * 6;
-            
-            health = health + vitality + (level - 1) * 6;
             lvlUpParticle = transform.Find("Fairydust_LvlUp").GetComponent<ParticleSystem>();
             // Saved progression is used only when the "level" key exists; otherwise the field
             // initialisers stay.
@@ -233,7 +231,7 @@ public class СharacteristicsHero : MonoBehaviour
     {
         // getSave stays false for 5 seconds after a save, so PlayerPrefs is written at most once
         // per 5 seconds from here.
-        if (getSave)
+        if (getSave && gameObject.tag == "Player")
             StartCoroutine(SaveCharacteristics());
         // Only one level is gained per frame. A large experience gain crosses several thresholds
         // over consecutive frames.

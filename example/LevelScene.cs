@@ -107,16 +107,7 @@ namespace Example
             go.layer = EnemyLayer;
             go.AddComponent<Animator>();
             go.AddComponent<NavMeshAgent>();
-            СharacteristicsHero hero = go.AddComponent<СharacteristicsHero>();
-            hero.health = health;
-            hero.minDamage = 1;
-            hero.experience = experience;
-            hero.strange = 12;
-            hero.vitality = 10;
-            hero.dextery = 12;
-            hero.inteligence = 10;
-            hero.wisdom = 10;
-            hero.charism = 10;
+            Hero(go, health, 12, 10, 12).experience = experience;
             Type kind = go.AddComponent<Type>();
             kind.name = typeName;
             go.AddComponent<Item>().prefab = "Enemies/" + name;
@@ -140,6 +131,21 @@ namespace Example
 
             Make("AOETrigger1", go.transform, 0, 0, 0).AddComponent<AOEStack>().groundLayer = 1 << EnemyLayer;
             return go;
+        }
+
+        // The characteristics of the player or an enemy; the mental ones stay at an average 10.
+        public static СharacteristicsHero Hero(GameObject go, int health, int strange, int vitality, int dextery)
+        {
+            СharacteristicsHero hero = go.AddComponent<СharacteristicsHero>();
+            hero.health = health;
+            hero.minDamage = 1;
+            hero.strange = strange;
+            hero.vitality = vitality;
+            hero.dextery = dextery;
+            hero.inteligence = 10;
+            hero.wisdom = 10;
+            hero.charism = 10;
+            return hero;
         }
 
         // A new object under parent (or at the root), at that local position.
@@ -190,15 +196,7 @@ namespace Example
             Prefabs.Box(player, new Vector3(0, 1.2f, 0), new Vector3(0.6f, 2, 0.6f));
             // Before Inventory, so the freeze that EndGame sets in Update holds in the next FixedUpdate.
             player.AddComponent<UnityChanControlScriptWithRgidBody1>();
-            СharacteristicsHero hero = player.AddComponent<СharacteristicsHero>();
-            hero.health = 30;
-            hero.minDamage = 1;
-            hero.strange = 14;
-            hero.vitality = 12;
-            hero.dextery = 14;
-            hero.inteligence = 10;
-            hero.wisdom = 10;
-            hero.charism = 10;
+            СharacteristicsHero hero = Prefabs.Hero(player, 30, 14, 12, 14);
             Inventory inventory = player.AddComponent<Inventory>();
             player.AddComponent<MooveCursor>();
             player.AddComponent<Use>();

@@ -70,8 +70,7 @@ namespace Example
                     case "prefs":
                         foreach (string key in PlayerPrefs.Keys)
                         {
-                            float f = PlayerPrefs.GetFloat(key, float.NaN);
-                            Host.Print(key + " = " + PlayerPrefs.GetString(key, float.IsNaN(f) ? PlayerPrefs.GetInt(key).ToString() : f.ToString(CultureInfo.InvariantCulture)));
+                            Host.Print(key + " = " + PlayerPrefs.GetString(key, PlayerPrefs.GetInt(key).ToString()));
                         }
                         break;
                     default: Host.Print("Unknown command: " + w[0]); break;

@@ -29,19 +29,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component
-	{
-		public bool useGravity = true;
-		public bool isKinematic;
-		public Vector3 velocity;
-	}
+	public class Rigidbody : Component { }
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None }
 
 	public class CharacterController : Collider
 	{
 		public Vector3 velocity;
-		public bool isGrounded { get { return true; } }
 
 		public CollisionFlags Move(Vector3 motion)
 		{

@@ -124,9 +124,7 @@ namespace Example
             }
             catch (TargetInvocationException e)
             {
-                // Printed and kept as the engine does with a script's exception.
-                Host.Errors.Add(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + type + "." + name + ")");
-                Host.Print(Host.Errors[Host.Errors.Count - 1]);
+                Host.Error(e.InnerException, type + "." + name);
             }
         }
 

@@ -51,9 +51,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				var error = e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + c.GetType().Name + "." + name + ")";
-				Host.Errors.Add(error);
-				Host.Print(error);
+				Host.Error(e.InnerException, c.GetType().Name + "." + name);
 			}
 		}
 
@@ -110,8 +108,7 @@ namespace UnityEngine
 				catch (Exception e)
 				{
 					coroutines.Remove(co);
-					Host.Errors.Add(e.GetType().Name + ": " + e.Message + " (" + co.owner.GetType().Name + " coroutine)");
-					Host.Print(Host.Errors.Last());
+					Host.Error(e, co.owner.GetType().Name + " coroutine");
 				}
 			}
 			Send("LateUpdate");
@@ -229,6 +226,13 @@ namespace UnityEngine
 		{
 			Lines.Add(line);
 			Console.WriteLine(line);
+		}
+
+		// A script's exception: printed and kept, and the frame goes on, as in Unity.
+		public static void Error(Exception e, string where)
+		{
+			Errors.Add(e.GetType().Name + ": " + e.Message + " (" + where + ")");
+			Print(Errors.Last());
 		}
 
 		public static void Reset()

@@ -111,14 +111,15 @@ namespace UnityEngine
 		internal static void Triggers()
 		{
 			var now = new HashSet<(Collider, Collider)>();
-			var boxes = Colliders(-1).Where(c => c.Box(out _, out _)).ToList();
+			var boxes = new List<(Collider c, Vector3 min, Vector3 max)>();
+			foreach (var c in Colliders(-1))
+				if (c.Box(out var min, out var max)) boxes.Add((c, min, max));
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++)
 				{
-					Collider a = boxes[i], b = boxes[j];
+					var (a, minA, maxA) = boxes[i];
+					var (b, minB, maxB) = boxes[j];
 					if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject) continue;
-					a.Box(out var minA, out var maxA);
-					b.Box(out var minB, out var maxB);
 					if (minA.x <= maxB.x && minB.x <= maxA.x && minA.y <= maxB.y && minB.y <= maxA.y && minA.z <= maxB.z && minB.z <= maxA.z)
 						now.Add((a, b));
 				}

@@ -213,6 +213,12 @@ namespace UnityEngine
 				foreach (var item in list) copy.Add(Remap(item, map));
 				return copy;
 			}
+			if (value is IDictionary dictionary && value.GetType().IsGenericType)
+			{
+				var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+				foreach (DictionaryEntry entry in dictionary) copy.Add(Remap(entry.Key, map), Remap(entry.Value, map));
+				return copy;
+			}
 			return value;
 		}
 	}

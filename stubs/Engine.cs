@@ -244,6 +244,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var go in Engine.objects) go.destroyed = true;
+			foreach (var c in Engine.components) c.destroyed = true;
 			Engine.objects.Clear();
 			Engine.components.Clear();
 			Engine.coroutines.Clear();

@@ -47,9 +47,9 @@ public class EndGame : MonoBehaviour {
             // Input is read once either end panel is open.
             if (!endPanelR.activeSelf && !endPanelEstR.activeSelf)
             {
-                // The rating panels show whenever the estimate key exists, whatever its value.
-                // Without the key, GetInt returns 0, so the plain panels show.
-                if (PlayerPrefs.HasKey("estimate" ) || PlayerPrefs.GetInt("estimate") != 0)
+                // The rating panels show while the estimate key holds a non-zero value; rating saves
+                // 0. Without the key, GetInt returns 0, so the plain panels show.
+                if (PlayerPrefs.HasKey("estimate" ) && PlayerPrefs.GetInt("estimate") != 0)
                 {
                     endPanelEstR.SetActive(true);
                     endPanelEstL.SetActive(true);

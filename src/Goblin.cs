@@ -17,6 +17,7 @@ public class Goblin : MonoBehaviour {
     float visible = 15;
     float angleVisible = 70;
     RaycastHit hit;
+    bool raund = true;
 
     // Use this for initialization
     void Start () {
@@ -52,7 +53,8 @@ public class Goblin : MonoBehaviour {
                     else if ((angle < angleVisible) & (distance <= 1.5f))
                     {
                         animator.SetBool("walk", false);
-                        StartCoroutine(TimeAttack());       
+                        if (raund)
+                            StartCoroutine(TimeAttack());       
                     }
                     else if ((angle > angleVisible) & (distance <= 1.5f))
                     {
@@ -72,15 +74,17 @@ public class Goblin : MonoBehaviour {
         StartCoroutine(TimeAttack());
     }
     /// <summary>
-    /// Holds attack01 true for one second; the trailing two-second wait only delays the coroutine's
-    /// end.
+    /// Holds attack01 true for one second; raund stays false until the trailing two-second wait
+    /// ends, so only one attack runs at a time.
     /// </summary>
     IEnumerator TimeAttack() // корутина Атака
     {
+        raund = false;
         animator.SetBool("attack01", true);
         yield return new WaitForSeconds(1);
         animator.SetBool("attack01", false);
         yield return new WaitForSeconds(2);
+        raund = true;
     }
     void Anim()
     {

@@ -111,13 +111,13 @@ public class Goblin1 : MonoBehaviour
     }
     public void SetHealth(int value)
     {
-        health += value;
+        charHero.SetHealth(value);
     }
     // Update is called once per frame
     void Update()
     {
-        // The displayed health is re-read every frame from СharacteristicsHero, so a value added
-        // through SetHealth is overwritten here.
+        // The displayed health is re-read every frame from СharacteristicsHero, which SetHealth
+        // changes.
         health = charHero.GetHealth();
         if (health <= 0)
         {

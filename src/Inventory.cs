@@ -12,6 +12,10 @@ public class Inventory : MonoBehaviour {
 	/// Starts true, so the first Update saves straight away.
 	/// </summary>
 	private bool getSave = true;
+	/// <summary>
+	/// A use press seen by Update, kept for the next FixedUpdate.
+	/// </summary>
+	private bool use;
 	private string separators = "<>";
 	
 
@@ -321,8 +325,8 @@ public class Inventory : MonoBehaviour {
 			AddSkill(pSkill, handItem);
 			heroInterfaceR.transform.Find("PanelSkills/indefinitely/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
 			heroInterfaceL.transform.Find("PanelSkills/indefinitely/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
-			EquipSkill (equipIndefinitelySkillR, pointIndefinitelyR, handItem, true);
-			EquipSkill (equipIndefinitelySkillL, pointIndefinitelyL, handItem, false);
+			EquipSkill (ref equipIndefinitelySkillR, pointIndefinitelyR, handItem, true);
+			EquipSkill (ref equipIndefinitelySkillL, pointIndefinitelyL, handItem, false);
 		}
 
 		if(PlayerPrefs.HasKey ("toBattleSkill"))
@@ -335,8 +339,8 @@ public class Inventory : MonoBehaviour {
 			toBattleSkill.ReapingStrike ();
 			heroInterfaceR.transform.Find("PanelSkills/toBattle/Text").GetComponent<Text> ().text = toBattleSkill.nameSkill;
 			heroInterfaceL.transform.Find("PanelSkills/toBattle/Text").GetComponent<Text> ().text = toBattleSkill.nameSkill;
-			EquipSkill (equipToBattleSkillR, pointToBattleR, handItem, true);
-			EquipSkill (equipToBattleSkillL, pointToBattleL, handItem, false);
+			EquipSkill (ref equipToBattleSkillR, pointToBattleR, handItem, true);
+			EquipSkill (ref equipToBattleSkillL, pointToBattleL, handItem, false);
 		}
 
 		if(PlayerPrefs.HasKey ("toSessionSkill"))
@@ -360,6 +364,12 @@ public class Inventory : MonoBehaviour {
 		if (getSave) 
 		{
 			StartCoroutine (SaveInventory ());
+		}
+
+		// FixedUpdate may run no time or several times in a frame: the next one takes this press once.
+		if (Input.GetButtonUp ("Fire2") || overrideInput.GetButtonUp(OverrideInput.ButtonName.KeyUse)) 
+		{
+			use = true;
 		}
 
 		if (Input.GetButtonUp ("Fire3") || Input.GetKeyUp (KeyCode.I) || overrideInput.GetButtonUp (OverrideInput.ButtonName.KeyMenu)) 
@@ -461,7 +471,7 @@ public class Inventory : MonoBehaviour {
 					}
 				}
 
-				if (Input.GetButtonUp ("Fire2") || overrideInput.GetButtonUp(OverrideInput.ButtonName.KeyUse)) 
+				if (use && targetObjR != null) 
 				{
 					if (targetObjR.tag == "quit")
 					{
@@ -514,6 +524,7 @@ public class Inventory : MonoBehaviour {
 		{
 			controller.SetCanMoove (true);
 		}
+		use = false;
 	}
 
 	private void Use(Drag drag)
@@ -522,8 +533,8 @@ public class Inventory : MonoBehaviour {
 		{
 			if(drag.GetItem().type == "food") // Метод употребления пищи.
 			{
-				// Health is set to a quarter of its current value, so a hero with 100 health ends
-				// up with 25.
+				// SetHealth adds: the hero regains a quarter of its maximum health, so a hero with
+				// maximum 100 gets 25 back.
 				charHero.SetHealth (charHero.health / 4);
 				transform.Find ("Particle_HealPotion").GetComponent<ParticleSystem> ().Play ();
 			}
@@ -619,15 +630,15 @@ public class Inventory : MonoBehaviour {
 				}else 
 				{
 					var handItem = Instantiate (Resources.Load<GameObject>(drag.GetItem().prefab)).GetComponent<HandItem> ();
-					indefinitelySkill = handItem.GetComponent<Skills>();
-					indefinitelySkill.ReapingStrike ();
 					ParametrSkill pSkill = new ParametrSkill ("indefinitelySkill");
 					AddSkill (pSkill, handItem);
+					indefinitelySkill = handItem.GetComponent<Skills>();
+					indefinitelySkill.ReapingStrike ();
 					heroInterfaceR.transform.Find ("PanelSkills/indefinitely/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
 					heroInterfaceL.transform.Find ("PanelSkills/indefinitely/Text").GetComponent<Text> ().text = indefinitelySkill.nameSkill;
 					PlayerPrefs.SetString ("indefinitelySkill", drag.GetItem().prefab);
-					EquipSkill (equipIndefinitelySkillR, pointIndefinitelyR, handItem, true);
-					EquipSkill (equipIndefinitelySkillL, pointIndefinitelyL, handItem, false);
+					EquipSkill (ref equipIndefinitelySkillR, pointIndefinitelyR, handItem, true);
+					EquipSkill (ref equipIndefinitelySkillL, pointIndefinitelyL, handItem, false);
 				}
 			}
 			else if(drag.GetItem().type == "toBattleSkill") // Меняет боевой скил.
@@ -656,8 +667,8 @@ public class Inventory : MonoBehaviour {
 					heroInterfaceR.transform.Find("PanelSkills/toBattle/Text").GetComponent<Text> ().text = toBattleSkill.nameSkill;
 					heroInterfaceL.transform.Find("PanelSkills/toBattle/Text").GetComponent<Text> ().text = toBattleSkill.nameSkill;
 					PlayerPrefs.SetString ("toBattleSkill", drag.GetItem().prefab);
-					EquipSkill (equipToBattleSkillR, pointToBattleR, handItem, true);
-					EquipSkill (equipToBattleSkillL, pointToBattleL, handItem, false);
+					EquipSkill (ref equipToBattleSkillR, pointToBattleR, handItem, true);
+					EquipSkill (ref equipToBattleSkillL, pointToBattleL, handItem, false);
 				}
 			}
 			else if(drag.GetItem().type == "toSessionSkill") // Меняет скил вне боя.
@@ -749,10 +760,10 @@ public class Inventory : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Builds one slot icon from the container prefab at the slot's position and rotation. Only the
-	/// right-hand icon gets the item, matching the grid rule.
+	/// Builds one slot icon from the container prefab at the slot's position and rotation, and keeps
+	/// it in the slot's icon field. Only the right-hand icon gets the item, matching the grid rule.
 	/// </summary>
-	private void EquipSkill(GameObject equipSkill, Transform pointSkill, HandItem itemSkill, bool right)
+	private void EquipSkill(ref GameObject equipSkill, Transform pointSkill, HandItem itemSkill, bool right)
 	{
 		equipSkill = Instantiate (container);
 		equipSkill.transform.SetParent (pointSkill);

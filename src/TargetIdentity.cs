@@ -38,6 +38,10 @@ public class TargetIdentity : MonoBehaviour {
 		if (targetObject != null) {
 			if (targetObject.tag == "Enemy")
 			{
+				// An enemy looked at straight after another hides the other's canvas.
+				if (enemy != null && enemy != targetObject) {
+					enemy.transform.Find ("Canvas").gameObject.SetActive (false);
+				}
 				enemy = targetObject;
 				// Enemies need a child named "Canvas".
 				targetObject.transform.Find ("Canvas").gameObject.SetActive (true);

@@ -74,7 +74,7 @@ public class Wizard : MonoBehaviour
     }
     public void SetHealth(int value)
     {
-        health += value;
+        charHero.SetHealth(value);
     }
     void Start()
     {
@@ -112,8 +112,7 @@ public class Wizard : MonoBehaviour
     {
         transform.LookAt(player.transform);
 
-        // The value shown comes from СharacteristicsHero on every frame, so any change SetHealth
-        // makes to the local field is overwritten here.
+        // The value shown comes from СharacteristicsHero on every frame, which SetHealth changes.
         health = charHero.GetHealth();
         if (health <= 0)
         {

@@ -87,6 +87,8 @@ public class СharacteristicsHero : MonoBehaviour
     public List<Text> panelChatLogL = new List<Text>();
     public int def;
     private bool getSave = true;
+    // One generator for every roll: instances made in the same tick would share their seed.
+    private static System.Random random = new System.Random();
     private ParticleSystem lvlUpParticle;
     public int count;
     /// <summary>
@@ -151,15 +153,15 @@ public class СharacteristicsHero : MonoBehaviour
         }
     }
     /// <summary>
-    /// value is negative for damage. _health is not clamped and can fall below zero. Only the
-    /// player refreshes the eye-screen text.
+    /// value is negative for damage. _health is capped at the maximum, health, but can fall below
+    /// zero. Only the player refreshes the eye-screen text.
     /// </summary>
     public void SetHealth(int value)
     {
         _health += value;
-        if (health > health + vitality)
+        if (_health > health)
         {
-            health = health + vitality;
+            _health = health;
         }
         if (gameObject.tag == "Player")
         {
@@ -247,7 +249,8 @@ public class СharacteristicsHero : MonoBehaviour
             expTextR.GetComponent<Text>().text = expTextL.GetComponent<Text>().text = experience.ToString();
             maxExpTextR.GetComponent<Text>().text = maxExpTextL.GetComponent<Text>().text = maxExperience.ToString();
         }
-        if (_health <= 0)
+        // Dead is set once, so the save, the ad and the scene load start only on the first frame.
+        if (_health <= 0 && !GetComponent<Animator>().GetBool("Dead"))
         {
             GetComponent<Animator>().SetBool("Dead", true);
             if (tag == "Player")
@@ -301,11 +304,11 @@ public class СharacteristicsHero : MonoBehaviour
 
         // The upper bound of Random.Next is exclusive, hence the + 1: the roll covers minDamage
         // through damage.
-        damageWeapon = new System.Random().Next(minDamage, damage + 1);
+        damageWeapon = random.Next(minDamage, damage + 1);
         if (tag == "Player")
         {
             if (weapon != null)
-                damageWeapon = new System.Random().Next(weapon.minDamage, weapon.maxDamage + 1);
+                damageWeapon = random.Next(weapon.minDamage, weapon.maxDamage + 1);
             if (skills != null)
             {
 
@@ -313,11 +316,11 @@ public class СharacteristicsHero : MonoBehaviour
                 // with the skill's own inclusive roll.
                 damageWeapon = damageWeapon * skills.damage;
                 if (skills.addDamageMin != 0)
-                    damageWeapon = new System.Random().Next(skills.addDamageMin, skills.addDamageMax + 1);
+                    damageWeapon = random.Next(skills.addDamageMin, skills.addDamageMax + 1);
             }
         }
         // d20 roll, from 1 to 20.
-        int attack = new System.Random().Next(1, 21);
+        int attack = random.Next(1, 21);
         if (tag == "Player")
         {
             if (weapon != null)

@@ -113,8 +113,9 @@ public class LevelJobs : Play
     public void J11_UseItem()
     {
         PickOpen();
-        Run("press Fire2", "wait 0.1");
-        Assert.Equal("52", Get<Text>(R + "Slider/TextHealth").text);
+        // Food heals a quarter of the maximum 42, up to the maximum.
+        Run("call Player СharacteristicsHero Damage 5", "press Fire2", "wait 0.1");
+        Assert.Equal("42", Get<Text>(R + "Slider/TextHealth").text);
         Assert.True(Get<ParticleSystem>("Player/Particle_HealPotion").isPlaying);
         Use(3);
         Assert.NotNull(Host.Find(R + "HeroR/PanelEquip/PointEquipWeapon/Icon(Clone)"));
@@ -123,12 +124,16 @@ public class LevelJobs : Play
         Assert.Equal("Items/Sword", PlayerPrefs.GetString("weaponInHand"));
         Use(3);
         Assert.Equal("Верный удар", Get<Text>(R + "HeroR/PanelSkills/indefinitely/Text").text);
+        // Another skill for that slot drops the first into the room, with its slot icon.
+        Use(3);
+        Assert.NotNull(Host.Find("Level_1/corridor_0/SkillTrue(Clone)"));
+        Assert.Equal(1, Host.Find(R + "HeroR/PanelSkills/PointIindefinitely").transform.childCount);
         // Over to the equipped sword: using it drops it into the room.
-        Use(9);
+        Use(6);
         Assert.Equal(" ", Get<Text>(R + "HeroR/PanelEquip/nameWeapon").text);
         Assert.False(PlayerPrefs.HasKey("weaponInHand"));
         Assert.NotNull(Host.Find("Level_1/corridor_0/Sword(Clone)"));
-        Assert.Equal(Loot.Skip(3), Inv.GetList().Select(item => item.name));
+        Assert.Equal(Loot.Skip(4), Inv.GetList().Select(item => item.name));
     }
 
     [Fact]
@@ -151,15 +156,19 @@ public class LevelJobs : Play
     public void J13_SavedInventory()
     {
         PickOpen();
-        Use(3);
+        // The off-session skill below, then the sword and a skill for the always-on slot.
+        Use(0, -3);
+        Assert.Equal("Точный удар", Inv.GetToSessionSkill().nameSkill);
+        Use(3, 3);
         Use(3);
         // Down to the quit button, past a save.
         Use(-6, -6);
         StartLevel();
-        Assert.Equal(new[] { "Food", "SkillPain", "SkillCleave", "SkillPrecise", "SkillReaping" }, Inv.GetList().Select(item => item.name));
+        Assert.Equal(new[] { "Food", "SkillPain", "SkillCleave", "SkillReaping" }, Inv.GetList().Select(item => item.name));
         Assert.Equal("Меч", Inv.GetWeapon().nameItem);
         Assert.Equal("Меч", Get<Text>(R + "HeroR/PanelEquip/nameWeapon").text);
         Assert.Equal("Верный удар", Inv.GetIndefinitelySkill().nameSkill);
+        Assert.Equal("Точный удар", Inv.GetToSessionSkill().nameSkill);
     }
 
     [Fact]

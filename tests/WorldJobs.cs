@@ -95,6 +95,9 @@ public class WorldJobs : Play
         Run("place " + Room + "OldGoblin 0 0 -8", "wait 2.3");
         Assert.True(Near(Host.Find(Room + "OldGoblin").transform.position, new Vector3(0, 0, -1.2f)));
         Assert.True(Get<Animator>(Room + "OldGoblin").GetBool("attack01"));
+        // One attack a round of 3 s: the next one plays again.
+        Run("wait 3");
+        Assert.True(Get<Animator>(Room + "OldGoblin").GetBool("attack01"));
     }
 
     [Fact]
@@ -125,6 +128,8 @@ public class WorldJobs : Play
     public void J23_ExperienceAndLevels()
     {
         StartLevel();
+        // The enemies' own experience never reaches the player's save.
+        Assert.Equal(0, PlayerPrefs.GetInt("experience"));
         Kill("Goblin", "Wizard", "Goblin(Clone)");
         Run("wait 5");
         Assert.Equal(new[] { 2, 1100 }, new[] { Hero.level, Hero.experience });
@@ -142,17 +147,18 @@ public class WorldJobs : Play
         Run("call Player СharacteristicsHero Damage 100", "wait 1");
         Assert.True(animator.GetBool("Dead"));
         Assert.Equal(300, PlayerPrefs.GetInt("experience"));
-        Assert.True(Printed("Appodeal: interstitial shown"));
+        Assert.Single(Host.Lines, "Appodeal: interstitial shown");
         Assert.Equal(2, Loads("Scene 0 StartMenu"));
     }
 
     [Fact]
     public void J25_EndOfLevel()
     {
+        PlayerPrefs.SetInt("estimate", 1);
         StartLevel();
         Kill("Goblin", "Wizard", "Goblin(Clone)");
         Run("wait 3.5", "axis Axis2 1", "wait 0.5", "axis Axis2 0");
-        Assert.True(Host.Find("VR_Camera/VRCamera/RCamera/CanvasR/EndR").activeSelf);
+        Assert.True(Host.Find("VR_Camera/VRCamera/RCamera/CanvasR/RateR").activeSelf);
         Assert.True(Host.Find("VR_Camera/VRCamera/RCamera/CanvasR/Canvas/VRpointer").activeSelf);
         Assert.Equal(Vector3.zero, Host.Find("Player").transform.position);
         Click();
@@ -166,7 +172,9 @@ public class WorldJobs : Play
         // Level 2 now: the respawn point brings a wizard.
         Kill("Goblin", "Wizard", "Wizard(Clone)");
         Run("wait 3.5");
-        Assert.True(Host.Find("VR_Camera/VRCamera/RCamera/CanvasR/RateR").activeSelf);
+        // Rated (estimate 0): the plain panels.
+        Assert.True(Host.Find("VR_Camera/VRCamera/RCamera/CanvasR/EndR").activeSelf);
+        Assert.False(Host.Find("VR_Camera/VRCamera/RCamera/CanvasR/RateR").activeSelf);
         Click();
         Click();
         Click();

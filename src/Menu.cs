@@ -214,6 +214,11 @@ public class Menu : MonoBehaviour
     /// </summary>
     public void ChangeInput(GameObject other)
     {
+        // A remap still waiting for its button keeps its row; a second row waits its turn.
+        if (count != -1)
+        {
+            return;
+        }
 
         Text text = other.GetComponent<Text>();
         text.text = "Нажмите кнопку";

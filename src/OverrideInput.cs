@@ -595,12 +595,11 @@ public class OverrideInput : MonoBehaviour
 
     void Update()
     {
-        DoubleClick();
-
-        // In-game, axis names are dropped from the press log; Remove(j) builds a new string and
-        // stores nothing, so the entry stays.
+        // In-game, presses are logged and axis names are dropped from the press log; in the start
+        // menu only WaitButton logs, while a capture runs.
         if (SceneManager.GetActiveScene().name != "StartMenu")
         {
+            DoubleClick();
             for (int i = 0; i < nameAxis.Length; i++)
             {
                 if (DoubleClick1.Count > 0)
@@ -609,7 +608,7 @@ public class OverrideInput : MonoBehaviour
                     {
                         if (DoubleClick1[j].Equals(nameAxis[i]))
                         {
-                            DoubleClick1[j].Remove(j);
+                            DoubleClick1.RemoveAt(j);
                             break;
                         }
                     }
@@ -717,14 +716,14 @@ public class OverrideInput : MonoBehaviour
 
     /// <summary>
     /// While capture is on, the first key, or any logged press, starts TimeButton once; w blocks
-    /// repeat starts until capture ends.
+    /// repeat starts until TimeButton has run.
     /// </summary>
     public void WaitButton()
     {
         if (waitButton)
         {
             DoubleClick();
-            if (w == true && Input.anyKey || DoubleClick1.Count > 0)
+            if (w == true && (Input.anyKey || DoubleClick1.Count > 0))
             {                
                 StartCoroutine(TimeButton());
 
@@ -814,6 +813,13 @@ public class OverrideInput : MonoBehaviour
     {
         yield return new WaitForSeconds(0.35f);
 
+        // Nothing logged yet (a key still held): capture goes on and the next key starts it again.
+        if (DoubleClick1.Count == 0)
+        {
+            w = true;
+            yield break;
+        }
+
         for (int i = 0; i < ListKeyA.Count; i++)
         {
             if (ListKeyA[i].Count == 0 || ListKeyA[i] == null)
@@ -829,16 +835,15 @@ public class OverrideInput : MonoBehaviour
                             ListKeyA[i].Add(DoubleClick1[0]);
                             DoubleClick1.Clear();
                         }
-                        else
+                        else if (Array.IndexOf(nameAxis, DoubleClick1[0]) < 0)
                         {
-                            for (int k = 0; k < DoubleClick1.Count; k ++)
+                            // One press or two, as a read window keeps its first two entries.
+                            for (int k = 0; k < DoubleClick1.Count && k < 2; k ++)
                             {
 
-                                // The log is cleared after its first entry, so this loop stores
-                                // only one entry.
                                 ListKeyA[i].Add(DoubleClick1[k]);
-                                DoubleClick1.Clear();
                             }
+                            DoubleClick1.Clear();
                         }
 
                     }
@@ -866,7 +871,7 @@ public class OverrideInput : MonoBehaviour
 
             int listN = 0;
 
-            // Saved data holds two slots per binding, with " " marking an empty second slot.
+            // Saved data holds two slots per binding, with " " marking an empty slot.
             string[] aux = PlayerPrefs.GetString("SettingsKey").Split(separators.ToCharArray(),StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < PlayerPrefs.GetInt("listLenghtSettingsKey"); i++)
@@ -911,16 +916,15 @@ public class OverrideInput : MonoBehaviour
         string inputKey = string.Empty;
         foreach (List<string> aux in ListKeyA)
         {
-            // Lists with zero or more than two entries write nothing, which shifts every later
-            // pair when it is loaded.
+            // Every list writes its pair, " " for an empty slot, so each loads into its own binding.
             if (aux.Count == 2)
             {
                 string key = aux[0] + separators + aux[1] + separators;
                 inputKey += key;
             }
-            else if (aux.Count == 1)
+            else
             {
-                string key = aux[0] + separators + " " + separators;
+                string key = (aux.Count == 1 ? aux[0] : " ") + separators + " " + separators;
                 inputKey += key;
             }
         }

@@ -53,10 +53,16 @@ public class MenuJobs : Play
     public void J5_Remap()
     {
         Assert.Equal("2x joystick button 2", Get<Text>("Keys/KeyAttackUlta/ValueKey").text);
-        Run("call Menu Menu ChangeInput Keys/KeyMenu/ValueKey", "press joystick button 5", "wait 0.5");
+        // A stick pushed before the remap is not bound; a row clicked while the first waits keeps its binding.
+        Run("axis Axis1 1", "wait 0.1", "axis Axis1 0", "call Menu Menu ChangeInput Keys/KeyMenu/ValueKey",
+            "call Menu Menu ChangeInput Keys/KeyUse/ValueKey", "press joystick button 5", "wait 0.5");
         Assert.Equal("joystick button 5", Get<Text>("Keys/KeyMenu/ValueKey").text);
+        Assert.Equal("joystick button 0", Get<Text>("Keys/KeyUse/ValueKey").text);
         Assert.Equal(16, PlayerPrefs.GetInt("listLenghtSettingsKey"));
         Assert.Contains("joystick button 5", PlayerPrefs.GetString("SettingsKey"));
+        // At once the next row, on a double press.
+        Run("call Menu Menu ChangeInput Keys/KeyAttack/ValueKey", "press joystick button 6", "press joystick button 6", "wait 0.5");
+        Assert.Equal("2x joystick button 6", Get<Text>("Keys/KeyAttack/ValueKey").text);
         // The next start of the level opens the inventory on the new button.
         StartLevel();
         Run("press joystick button 5", "wait 0.5");

@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public abstract class LevelRules : Play
@@ -332,6 +333,24 @@ public class InputRules : Play
         }
         input.LoadSettingsKey();
         Assert.Equal(saved, input.ListKeyA);
+    }
+
+    // Saved while the remapped binding is empty, then loaded by the next start of the menu.
+    [Fact]
+    public void Bindings_EmptyListKeepsItsPair()
+    {
+        Run("call Menu Menu ChangeInput Keys/KeyMenu/ValueKey", "wait 0.1");
+        Host.LoadScene(0);
+        Host.Frame();
+        Assert.Equal("joystick button 0", Get<Text>("Keys/KeyUse/ValueKey").text);
+    }
+
+    // A button held past the 0.35 s capture window is bound on its release.
+    [Fact]
+    public void Remap_HeldButton()
+    {
+        Run("call Menu Menu ChangeInput Keys/KeyMenu/ValueKey", "hold joystick button 5", "wait 0.5", "release joystick button 5", "wait 0.5");
+        Assert.Equal("joystick button 5", Get<Text>("Keys/KeyMenu/ValueKey").text);
     }
 
     // The flags of a 0.35 s read window, frame by frame, for that many seconds.

@@ -310,40 +310,41 @@ public class PlayerCharacterMotor : MonoBehaviour
 
 
 	/// <summary>
-	/// While a movement key is held, velocity starts from the controller's real speed and rises by
-	/// maxVelocityAccel. With no key it falls by maxVelocityBrake until under minVelocityDegree,
-	/// then becomes 0.
+	/// While a movement key is held, velocity starts from the controller's real speed over the mode's
+	/// speed and rises by maxVelocityAccel. With no key it falls by maxVelocityBrake, not past 0, along
+	/// the last movement direction until under minVelocityDegree, then becomes 0.
 	/// </summary>
 	void MovingCharacter (Vector3 forwardDirection) {
 
 
 
-		Vector3 d = forwardDirection;
+		Vector3 d = direction;
 		d = d.normalized;
 		
 		if(PlayerControls.IsMoving()) {
-			velocity = controller.velocity.magnitude;
+			velocity = controller.velocity.magnitude / speed[mode];
 			Vector3 d1 = Vector3.zero;
 			if(PlayerControls.IsActive(PlayerControls.Axis.moveFrontal)) { // vertical movement
-				if(PlayerControls.IsPositive(PlayerControls.Axis.moveFrontal) && velocity != maxForwardDegree) {
+				if(PlayerControls.IsPositive(PlayerControls.Axis.moveFrontal)) {
 					d1 = forwardDirection;
-				} else if(PlayerControls.IsNegative(PlayerControls.Axis.moveFrontal) && velocity != maxBackwardsDegree) {
+				} else if(PlayerControls.IsNegative(PlayerControls.Axis.moveFrontal)) {
 						d1 = -forwardDirection;
 				}
 				velocity += maxVelocityAccel;
-				if(velocity > maxForwardDegree) {
-					velocity = maxForwardDegree;
+				float maxDegree = PlayerControls.IsNegative(PlayerControls.Axis.moveFrontal) ? maxBackwardsDegree : maxForwardDegree;
+				if(velocity > maxDegree) {
+					velocity = maxDegree;
 				}
 			}
 			Vector3 d2 = Vector3.zero;
 			if(PlayerControls.IsActive(PlayerControls.Axis.moveSide)) { // horizontal displacement
-				if(PlayerControls.IsPositive(PlayerControls.Axis.moveSide) && velocity != maxSidewaysDegree) {
+				if(PlayerControls.IsPositive(PlayerControls.Axis.moveSide)) {
 					d2 = ToRight(forwardDirection);
-				} else if(PlayerControls.IsNegative(PlayerControls.Axis.moveSide) && velocity != maxSidewaysDegree) {
+				} else if(PlayerControls.IsNegative(PlayerControls.Axis.moveSide)) {
 						d2 = ToLeft(forwardDirection);
 				}
 				velocity += maxVelocityAccel;
-				if(velocity > maxForwardDegree) {
+				if(velocity > maxSidewaysDegree) {
 					velocity = maxSidewaysDegree;
 				}
 			}
@@ -351,8 +352,9 @@ public class PlayerCharacterMotor : MonoBehaviour
 			if(d1 == Vector3.zero || d2 == Vector3.zero) { // direction allows only forward-back or right-left
 				d = d.normalized * d.sqrMagnitude;
 			}
+			direction = d;
 		} else {
-			velocity = (Mathf.Abs(velocity) < minVelocityDegree) ? 0 : (velocity > 0) ? velocity - maxVelocityBrake : velocity + maxVelocityBrake;
+			velocity = (Mathf.Abs(velocity) < minVelocityDegree) ? 0 : (velocity > 0) ? Mathf.Max(velocity - maxVelocityBrake, 0) : Mathf.Min(velocity + maxVelocityBrake, 0);
 		}
 		// Mode is read after velocity, so sneak or run applies in this same frame.
 		SpeedModify();

@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public class AOEStack: MonoBehaviour {
     List<GameObject> _AOEList;
-    List<GameObject> _AOEListD;
     Collider[] groundCollisions;   // массив объектов полученных 
                                    // при сканировании сферой
     public LayerMask groundLayer;  // слой того, с чем сталкиваемся
@@ -32,7 +31,6 @@ public class AOEStack: MonoBehaviour {
     IEnumerator TimeAOETarget()
     { 
         _AOEList = new List<GameObject>();
-        _AOEListD = new List<GameObject>();
         // Получить все столкновения в заданном радиусе вокруг groundCheck
         // вернет столкновения с объектами с определенным слоем здесь GroundLayer
         groundCollisions = Physics.OverlapSphere(groundCheck.position, groundCheckRadius, groundLayer);
@@ -41,12 +39,10 @@ public class AOEStack: MonoBehaviour {
         {
             for (int ci = 0; ci < groundCollisions.Length; ci++)
             {
-                GameObject target = groundCollisions[ci].gameObject;
-                _AOEListD.Add(target);
+                _AOEList.Add(groundCollisions[ci].gameObject);
             }
-            _AOEList.AddRange(_AOEListD);
         }
-        else { _AOEList = _AOEListD = null; };
+        else { _AOEList = null; }
         yield return new WaitForSeconds(0.5f);
     }
 } 

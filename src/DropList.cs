@@ -48,7 +48,6 @@ public class DropList: MonoBehaviour
         {
             foreach (GameObject item in items)
             {
-                Item itemTemp = new Item();
                 if (item.GetComponent<Item>() != null)
                 {
                     // prefab is a path under a Resources folder, and the asset must exist there.

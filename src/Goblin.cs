@@ -88,11 +88,11 @@ public class Goblin : MonoBehaviour {
     }
     void Anim()
     {
-        if (distance > 3f && distance < 15f)
+        if (distance > 3f && distance < visible)
         {
             animator.SetBool("walk", true);
         }
-        else if (distance <= 3f  && distance >= 15f)
+        else if (distance <= 3f  && distance >= visible)
         {
             animator.SetBool("walk", false);
         }

@@ -229,7 +229,7 @@ public class Goblin1 : MonoBehaviour
         Vector3 targetS = speed;
 
         // An enemy named "Крутик" faces away from its movement.
-        if (gameObject.GetComponent<Goblin1>().name == "Крутик")
+        if (name == "Крутик")
         {
             targetS = -targetS;
         }

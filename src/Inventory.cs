@@ -195,8 +195,7 @@ public class Inventory : MonoBehaviour {
 
 	public GameObject[] GetCursor()
 	{
-		GameObject[] cursors = new GameObject[] {cursorR, cursorL};
-		return cursors;
+		return new GameObject[] {cursorR, cursorL};
 	}
 
 	public List<Item> GetList()
@@ -718,8 +717,7 @@ public class Inventory : MonoBehaviour {
 			// Every path is followed by the two-character separator. The loader splits on both
 			// characters and drops empty pieces, so the trailing pair leaves no empty entry. For
 			// ["a","b"] the string is "a<>b<>".
-			string key = item.prefab + separators;
-			inventoryString += key;
+			inventoryString += item.prefab + separators;
 		}
 
 		PlayerPrefs.SetString ("inventory", inventoryString);

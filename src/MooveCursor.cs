@@ -97,10 +97,6 @@ public class MooveCursor : MonoBehaviour
             cursorR = cursors[0];
             cursorL = cursors[1];
         }
-        else
-        {
-
-        }
         if (cursorR.activeSelf)
         {
 

@@ -878,10 +878,9 @@ public class OverrideInput : MonoBehaviour
             {
                 if (listN < ListKeyA.Count && i < aux.Length)
                 {
-                    List<string> newList = ListKeyA[listN];
                     if (aux[i] != " ")
                     {
-                        newList.Add(aux[i]);
+                        ListKeyA[listN].Add(aux[i]);
                     }
                     // Each odd index closes a pair, moving on to the next binding list.
                     if (i % 2 == 1)
@@ -919,13 +918,11 @@ public class OverrideInput : MonoBehaviour
             // Every list writes its pair, " " for an empty slot, so each loads into its own binding.
             if (aux.Count == 2)
             {
-                string key = aux[0] + separators + aux[1] + separators;
-                inputKey += key;
+                inputKey += aux[0] + separators + aux[1] + separators;
             }
             else
             {
-                string key = (aux.Count == 1 ? aux[0] : " ") + separators + " " + separators;
-                inputKey += key;
+                inputKey += (aux.Count == 1 ? aux[0] : " ") + separators + " " + separators;
             }
         }
         PlayerPrefs.SetString("SettingsKey", inputKey);

@@ -179,7 +179,7 @@ public class PlayerCharacterMotor : MonoBehaviour
 
 	void Awake ()
 	{
-		controller = GetComponent(typeof(CharacterController)) as CharacterController;
+		controller = GetComponent<CharacterController>();
 
 		// These starting rotations are the bases that qCam, qHead and qBody are multiplied onto
 		// every frame. viewCamera and Head must be assigned before Awake.
@@ -318,8 +318,7 @@ public class PlayerCharacterMotor : MonoBehaviour
 
 
 
-		Vector3 d = direction;
-		d = d.normalized;
+		Vector3 d = direction.normalized;
 		
 		if(PlayerControls.IsMoving()) {
 			velocity = controller.velocity.magnitude / speed[mode];
@@ -361,8 +360,7 @@ public class PlayerCharacterMotor : MonoBehaviour
 		
 		// mode indexes speed and must stay 0..2. Example: velocity 1 in mode 2 gives 4 units per
 		// second.
-		Vector3 moveC = d.normalized * velocity * speed[mode];
-		CollisionFlags flags = controller.Move(moveC * Time.deltaTime);
+		controller.Move(d.normalized * velocity * speed[mode] * Time.deltaTime);
 	}
 
 }

@@ -41,7 +41,7 @@ public class Respawn : MonoBehaviour {
 		}
 		namePrefab = prefabEnemy [level-1].GetComponent<Item> ().prefab;
 		targetRom = inventory.targetRoom;
-		respEnemy = Instantiate (Resources.Load<GameObject> (namePrefab)) as GameObject;
+		respEnemy = Instantiate (Resources.Load<GameObject> (namePrefab));
 		// The agent is off while the enemy is moved and reparented, then re-enabled at the spawn
 		// point.
 		respEnemy.GetComponent<UnityEngine.AI.NavMeshAgent> ().enabled = false;

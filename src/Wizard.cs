@@ -229,12 +229,11 @@ public class Wizard : MonoBehaviour
     private void MaxDistance()
     {
         Vector3 coordinate = transform.position;
-        float Angle1 = 360;
-        Angle1 = Angle1 * Mathf.Deg2Rad;
+        float fullCircle = 360 * Mathf.Deg2Rad;
         for (int i = 1; i <= 36; i++)
         {
-            float coorZ = transform.position.z + Mathf.Cos((Angle1 / 36) * i) * 20;
-            float coorX = transform.position.x + Mathf.Sin((Angle1 / 36) * i) * 20;
+            float coorZ = transform.position.z + Mathf.Cos((fullCircle / 36) * i) * 20;
+            float coorX = transform.position.x + Mathf.Sin((fullCircle / 36) * i) * 20;
             coordinate.x = coorX;
             coordinate.z = coorZ;
             coordinateHit[i - 1] = coordinate;

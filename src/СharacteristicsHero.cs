@@ -245,9 +245,9 @@ public class СharacteristicsHero : MonoBehaviour
         {
             healSliderR.value = healSliderL.value = _health;
             sliderExpR.value = sliderExpL.value = experience;
-            levelTextR.GetComponent<Text>().text = levelTextL.GetComponent<Text>().text = level.ToString();
-            expTextR.GetComponent<Text>().text = expTextL.GetComponent<Text>().text = experience.ToString();
-            maxExpTextR.GetComponent<Text>().text = maxExpTextL.GetComponent<Text>().text = maxExperience.ToString();
+            levelTextR.text = levelTextL.text = level.ToString();
+            expTextR.text = expTextL.text = experience.ToString();
+            maxExpTextR.text = maxExpTextL.text = maxExperience.ToString();
         }
         // Dead is set once, so the save, the ad and the scene load start only on the first frame.
         if (_health <= 0 && !GetComponent<Animator>().GetBool("Dead"))
@@ -369,14 +369,10 @@ public class СharacteristicsHero : MonoBehaviour
             if (skills != null)
             {
                 hit = enemy.GetComponent<СharacteristicsHero>().Defense(skills.attack, attack);
-                string hitString;
-                hitString = hit ? "попал" : "мимо";
             }
             else if (skills == null)
             {
                 hit = enemy.GetComponent<СharacteristicsHero>().Defense("AC", attack);
-                string hitString;
-                hitString = hit ? "попал" : "мимо";
             }
             // def is written by the Defense call above, so the log shows this roll's attack
             // against the defence it was compared with.

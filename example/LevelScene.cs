@@ -112,10 +112,10 @@ namespace Example
             kind.name = typeName;
             go.AddComponent<Item>().prefab = "Enemies/" + name;
             DropList drop = go.AddComponent<DropList>();
-            drop.dropList0 = new DropList.DL[]
+            drop.dropList0 = new DropList.DropGroup[]
             {
-                new DropList.DL { dropList = new GameObject[] { Items[0] } },
-                new DropList.DL { dropList = new GameObject[] { Items[1], Items[2], Items[3], Items[4], Items[5], Items[6] } }
+                new DropList.DropGroup { dropList = new GameObject[] { Items[0] } },
+                new DropList.DropGroup { dropList = new GameObject[] { Items[1], Items[2], Items[3], Items[4], Items[5], Items[6] } }
             };
             go.AddComponent<EnemyPatrool>().patroolPoint = new List<Transform>();
             Box(go, new Vector3(0, 0.9f, 0), new Vector3(0.6f, 1.8f, 0.6f));

@@ -8,12 +8,12 @@ using UnityEngine;
 /// </summary>
 public class AOEStack: MonoBehaviour {
     List<GameObject> _AOEList;
-    Collider[] groundCollisions;   // массив объектов полученных 
+    Collider[] aoeCollisions;   // массив объектов полученных 
                                    // при сканировании сферой
     public LayerMask groundLayer;  // слой того, с чем сталкиваемся
 
     public Transform groundCheck;  // объект, относительно которого проверяем сталкивается чтото сним
-    float groundCheckRadius = 4f;  // радиус сталкивания
+    float aoeRadius = 4f;  // радиус сталкивания
 
     public List<GameObject> GetAOEList()
     {
@@ -33,13 +33,13 @@ public class AOEStack: MonoBehaviour {
         _AOEList = new List<GameObject>();
         // Получить все столкновения в заданном радиусе вокруг groundCheck
         // вернет столкновения с объектами с определенным слоем здесь GroundLayer
-        groundCollisions = Physics.OverlapSphere(groundCheck.position, groundCheckRadius, groundLayer);
+        aoeCollisions = Physics.OverlapSphere(groundCheck.position, aoeRadius, groundLayer);
 
-        if (groundCollisions.Length > 0)
+        if (aoeCollisions.Length > 0)
         {
-            for (int ci = 0; ci < groundCollisions.Length; ci++)
+            for (int ci = 0; ci < aoeCollisions.Length; ci++)
             {
-                _AOEList.Add(groundCollisions[ci].gameObject);
+                _AOEList.Add(aoeCollisions[ci].gameObject);
             }
         }
         else { _AOEList = null; }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class DropList: MonoBehaviour
 {
-    [SerializeField] public DL[] dropList0;
+    [SerializeField] public DropGroup[] dropList0;
     // Use this for initialization
     void Start () {
 	}
@@ -23,7 +23,7 @@ public class DropList: MonoBehaviour
         List<GameObject> itemList = new List<GameObject>();
         System.Random rnd = new System.Random();
 
-        foreach (DL list in dropList0)
+        foreach (DropGroup list in dropList0)
         {
             GameObject randItem;
             int randChild = rnd.Next(0, list.dropList.Length);
@@ -117,7 +117,7 @@ public class DropList: MonoBehaviour
         newObj.transform.SetParent(gameObject.transform.parent.gameObject.transform);
     }
     [System.Serializable]
-    public class DL
+    public class DropGroup
     {
         public GameObject[] dropList;
     }

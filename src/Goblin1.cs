@@ -52,7 +52,7 @@ public class Goblin1 : MonoBehaviour
 
     Vector3 speed;
     Vector3 oldPosition;
-    bool death, re, read;
+    bool death, readyPatrool, readyStartPoint;
     СharacteristicsHero charHero;
     Slider sliderHealth;
     Color sliderColor;
@@ -77,7 +77,7 @@ public class Goblin1 : MonoBehaviour
         oldPosition = transform.position;
 
         rb = GetComponent<Rigidbody>();
-        read = true;
+        readyStartPoint = true;
         animator.SetBool("walk", false);
         animator.SetBool("attack01", false);
 
@@ -96,7 +96,7 @@ public class Goblin1 : MonoBehaviour
         // to 1.
         oldPoint = -1;
         targetPoint = 0;
-        re = true;
+        readyPatrool = true;
 
         // Rotation is driven by Rotate from measured velocity instead of by the agent.
         agent.updateRotation = false;
@@ -205,9 +205,9 @@ public class Goblin1 : MonoBehaviour
                     if (enemyPatrool != null && enemyPatrool.patroolPoint.Count > 1)
                     {
                         startPoint = enemyPatrool.patroolPoint[targetPoint];
-                        // re blocks a new Patrool step during its two-second wait, so one arrival
-                        // advances the waypoint only once.
-                        if (re && distancePatrool < 1.8f)
+                        // readyPatrool blocks a new Patrool step during its two-second wait, so one
+                        // arrival advances the waypoint only once.
+                        if (readyPatrool && distancePatrool < 1.8f)
                             StartCoroutine(Patrool());
                     }
                     Rotate();
@@ -226,30 +226,30 @@ public class Goblin1 : MonoBehaviour
     {
         // Faces the direction of travel; with zero speed LookRotation gets a zero vector and logs
         // a warning.
-        Vector3 targetS = speed;
+        Vector3 dir = speed;
 
         // An enemy named "Крутик" faces away from its movement.
         if (name == "Крутик")
         {
-            targetS = -targetS;
+            dir = -dir;
         }
-        targetS.y = 0;
-        transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(targetS), Time.deltaTime * 3);
+        dir.y = 0;
+        transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir), Time.deltaTime * 3);
     }
     private void Moove(Transform target, float angle)
     {
-        var targetRotation = transform.position - target.position;
-        transform.localPosition -= targetRotation.normalized * 3.5f * Time.deltaTime;
+        var direction = transform.position - target.position;
+        transform.localPosition -= direction.normalized * 3.5f * Time.deltaTime;
     }
 
     IEnumerator Patrool()
     {
-        re = false;
+        readyPatrool = false;
         // Indices wrap with modulo, cycling through all waypoints.
         oldPoint = (oldPoint + 1) % enemyPatrool.patroolPoint.Count;
         targetPoint = (targetPoint + 1) % enemyPatrool.patroolPoint.Count;
         yield return new WaitForSeconds(2);
-        re = true;
+        readyPatrool = true;
     }
     IEnumerator OffCanvas()
     {
@@ -286,10 +286,10 @@ public class Goblin1 : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         // Only the first trigger named "startPoint" is taken as the start point.
-        if (read && other.gameObject.name == "startPoint")
+        if (readyStartPoint && other.gameObject.name == "startPoint")
         {
             startPoint = other.gameObject.transform;
-            read = false;
+            readyStartPoint = false;
         }
     }
 

@@ -97,7 +97,7 @@ public class Inventory : MonoBehaviour {
 	private GameObject equipToSessionSkillR;
 	private GameObject equipToSessionSkillL;
 
-	private string empty = "Character1_Reference/Character1_Hips/Character1_Spine/Character1_Spine1/Character1_Spine2/Character1_RightShoulder/Character1_RightArm/Character1_RightForeArm/Character1_RightHand/Character1_RightHandMiddle1/Trail";
+	private string emptyHandTrail = "Character1_Reference/Character1_Hips/Character1_Spine/Character1_Spine1/Character1_Spine2/Character1_RightShoulder/Character1_RightArm/Character1_RightForeArm/Character1_RightHand/Character1_RightHandMiddle1/Trail";
 
 	//Object Input
 	public OverrideInput overrideInput;
@@ -311,7 +311,7 @@ public class Inventory : MonoBehaviour {
 		{
 			// With no saved weapon, the trail is attached to the fixed point under the right hand,
 			// so TrailWeapon always has a transform.
-			GetComponent<TrailWeapon> ().SetTrail (transform.Find(empty));
+			GetComponent<TrailWeapon> ().SetTrail (transform.Find(emptyHandTrail));
 		}
 
 		if(PlayerPrefs.HasKey ("indefinitelySkill"))
@@ -415,22 +415,22 @@ public class Inventory : MonoBehaviour {
 
 					if (inventoryR.transform.childCount > i) 
 					{
-						GameObject container1 = Instantiate (container);
-						container1.transform.SetParent (inventoryR.transform.GetChild (i).transform);
-						container1.transform.position = inventoryR.transform.GetChild (i).transform.position;
-						container1.transform.rotation = inventoryR.transform.GetChild (i).transform.rotation;
-						container1.transform.localScale = new Vector3 (1, 1, 1);
-						container1.GetComponent<Image> ().sprite = Resources.Load<Sprite> (item.sprite);
+						GameObject iconR = Instantiate (container);
+						iconR.transform.SetParent (inventoryR.transform.GetChild (i).transform);
+						iconR.transform.position = inventoryR.transform.GetChild (i).transform.position;
+						iconR.transform.rotation = inventoryR.transform.GetChild (i).transform.rotation;
+						iconR.transform.localScale = new Vector3 (1, 1, 1);
+						iconR.GetComponent<Image> ().sprite = Resources.Load<Sprite> (item.sprite);
 						// Only the right-hand copy carries the item. The left copy is a display
 						// mirror, and use actions read the Drag on the right-hand target.
-						container1.GetComponent<Drag> ().SetItem (item);
+						iconR.GetComponent<Drag> ().SetItem (item);
 
-						GameObject container2 = Instantiate (container);
-						container2.transform.SetParent (inventoryL.transform.GetChild (i).transform);
-						container2.transform.position = inventoryL.transform.GetChild (i).transform.position;
-						container2.transform.rotation = inventoryL.transform.GetChild (i).transform.rotation;
-						container2.transform.localScale = new Vector3 (1, 1, 1);
-						container2.GetComponent<Image> ().sprite = Resources.Load<Sprite> (item.sprite);
+						GameObject iconL = Instantiate (container);
+						iconL.transform.SetParent (inventoryL.transform.GetChild (i).transform);
+						iconL.transform.position = inventoryL.transform.GetChild (i).transform.position;
+						iconL.transform.rotation = inventoryL.transform.GetChild (i).transform.rotation;
+						iconL.transform.localScale = new Vector3 (1, 1, 1);
+						iconL.GetComponent<Image> ().sprite = Resources.Load<Sprite> (item.sprite);
 					}else { break; }
 				}
 			}
@@ -554,7 +554,7 @@ public class Inventory : MonoBehaviour {
 						panelNameEWR.text = " ";
 						panelNameEWL.text = " ";
 						animator.SetInteger ("typeWeapon", (int)TypeWeapon.empty);
-						GetComponent<TrailWeapon>().SetTrail (transform.Find(empty));
+						GetComponent<TrailWeapon>().SetTrail (transform.Find(emptyHandTrail));
 						weapon = null;
 
 						// The skill recalculates from the current weapon state after every weapon

@@ -19,7 +19,7 @@ public class Menu : MonoBehaviour
     public Image IAD, ICAD;
     public Sprite _true, _false;
     public GameObject VRCam;
-    private bool flag = true;
+    private bool firstFrame = true;
 
     [SerializeField] List<Transform> keyChangeList = new List<Transform>();
     public GameObject keyChangeContent;
@@ -64,16 +64,16 @@ public class Menu : MonoBehaviour
             }
             for (int i = 0; i < keyChangeList.Count; i++)
             {
-                List<string> aux = new List<string>();
+                List<string> listKey = new List<string>();
                 // Labels are filled only when the row count matches the binding list count, since
                 // row i is paired with binding list i by position.
                 if (overrideInput.ListKeyA.Count == keyChangeList.Count)
                 {
-                    aux = overrideInput.ListKeyA[i];
+                    listKey = overrideInput.ListKeyA[i];
                 }
-                if (aux.Count != 0)
+                if (listKey.Count != 0)
                 {
-                    keyChangeList[i].FindChild("ValueKey").gameObject.GetComponent<Text>().text = aux[0];
+                    keyChangeList[i].FindChild("ValueKey").gameObject.GetComponent<Text>().text = listKey[0];
                 }
             }
         }
@@ -154,29 +154,29 @@ public class Menu : MonoBehaviour
 
             // Runs once: the labels are filled on the first frame after Start, when the bindings
             // loaded by OverrideInput exist.
-            if (flag == true)
+            if (firstFrame == true)
             {
                 for (int i = 0; i < keyChangeList.Count; i++)
                 {
-                    List<string> aux = new List<string>();
+                    List<string> listKey = new List<string>();
                     if (overrideInput.ListKeyA.Count == keyChangeList.Count)
                     {
-                        aux = overrideInput.ListKeyA[i];
+                        listKey = overrideInput.ListKeyA[i];
                     }
-                    if (aux.Count != 0)
+                    if (listKey.Count != 0)
                     {
-                        if (aux.Count == 2)
+                        if (listKey.Count == 2)
                         {
                             // A two-entry binding is a double press of the same button and is
                             // shown as "2x <button>".
-                            keyChangeList[i].FindChild("ValueKey").gameObject.GetComponent<Text>().text = "2x " + aux[0];
+                            keyChangeList[i].FindChild("ValueKey").gameObject.GetComponent<Text>().text = "2x " + listKey[0];
                         }
                         else
                         {
-                            keyChangeList[i].FindChild("ValueKey").gameObject.GetComponent<Text>().text = aux[0];
+                            keyChangeList[i].FindChild("ValueKey").gameObject.GetComponent<Text>().text = listKey[0];
                         }
                     }
-                    flag = false;
+                    firstFrame = false;
                 }
             }
         }
@@ -188,14 +188,14 @@ public class Menu : MonoBehaviour
             // list; after that the row is relabelled and count returns to -1.
             if (overrideInput.ListKeyA[count].Count != 0)
             {
-                List<string> aux = overrideInput.ListKeyA[count];
-                if (aux.Count == 2)
+                List<string> listKey = overrideInput.ListKeyA[count];
+                if (listKey.Count == 2)
                 {
-                    keyChangeList[count].FindChild("ValueKey").GetComponent<Text>().text = "2x " + aux[0];
+                    keyChangeList[count].FindChild("ValueKey").GetComponent<Text>().text = "2x " + listKey[0];
                 }
                 else
                 {
-                    keyChangeList[count].FindChild("ValueKey").GetComponent<Text>().text = aux[0];
+                    keyChangeList[count].FindChild("ValueKey").GetComponent<Text>().text = listKey[0];
                 }
                 count = -1;
             }
@@ -233,7 +233,7 @@ public class Menu : MonoBehaviour
                 count = i;                
             }          
         }
-        overrideInput.WaitButton1 = true;
+        overrideInput.WaitingButton = true;
     }
 
 

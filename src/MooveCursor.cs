@@ -102,21 +102,21 @@ public class MooveCursor : MonoBehaviour
 
             // The ray starts 0.04 units behind the cursor so a surface that the cursor is touching
             // is still hit.
-            Ray ray = new Ray(cursorR.transform.position + cursorR.transform.forward * -0.04f, cursorR.transform.forward);
+            Ray rayR = new Ray(cursorR.transform.position + cursorR.transform.forward * -0.04f, cursorR.transform.forward);
 
-            Ray ray1 = new Ray(cursorL.transform.position + cursorL.transform.forward * -0.04f, cursorL.transform.forward);
+            Ray rayL = new Ray(cursorL.transform.position + cursorL.transform.forward * -0.04f, cursorL.transform.forward);
 
-            RaycastHit hit;
+            RaycastHit hitR;
 
-            RaycastHit hit1;
+            RaycastHit hitL;
 
             // Targets update only when both rays hit within 1 unit; otherwise the last targets are
             // kept.
-            if (Physics.Raycast(ray, out hit, 1f) && Physics.Raycast(ray1, out hit1, 1f))
+            if (Physics.Raycast(rayR, out hitR, 1f) && Physics.Raycast(rayL, out hitL, 1f))
             {
 
-                targetObjR = hit.collider.gameObject;
-                targetObjL = hit1.collider.gameObject;
+                targetObjR = hitR.collider.gameObject;
+                targetObjL = hitL.collider.gameObject;
             }
 
             float moveHorizontal = Input.GetAxis(horizontal);

@@ -349,7 +349,7 @@ public class OverrideInput : MonoBehaviour
         }
     }
 
-    public List<string> DoubleClick1
+    public List<string> PressLog
     {
         get
         {
@@ -531,7 +531,7 @@ public class OverrideInput : MonoBehaviour
         }
     }
 
-    public bool WaitButton1
+    public bool WaitingButton
     {
         get
         {
@@ -602,13 +602,13 @@ public class OverrideInput : MonoBehaviour
             DoubleClick();
             for (int i = 0; i < nameAxis.Length; i++)
             {
-                if (DoubleClick1.Count > 0)
+                if (PressLog.Count > 0)
                 {                   
-                    for (int j = DoubleClick1.Count - 1; j >= 0; j--)
+                    for (int j = PressLog.Count - 1; j >= 0; j--)
                     {
-                        if (DoubleClick1[j].Equals(nameAxis[i]))
+                        if (PressLog[j].Equals(nameAxis[i]))
                         {
-                            DoubleClick1.RemoveAt(j);
+                            PressLog.RemoveAt(j);
                             break;
                         }
                     }
@@ -715,25 +715,25 @@ public class OverrideInput : MonoBehaviour
 
 
     /// <summary>
-    /// While capture is on, the first key, or any logged press, starts TimeButton once; w blocks
-    /// repeat starts until TimeButton has run.
+    /// While capture is on, the first key, or any logged press, starts TimeButton once;
+    /// readyTimeButton blocks repeat starts until TimeButton has run.
     /// </summary>
     public void WaitButton()
     {
         if (waitButton)
         {
             DoubleClick();
-            if (w == true && (Input.anyKey || DoubleClick1.Count > 0))
+            if (readyTimeButton == true && (Input.anyKey || PressLog.Count > 0))
             {                
                 StartCoroutine(TimeButton());
 
-                w = false;
+                readyTimeButton = false;
 
             }
         }
     }
 
-    bool w = true;
+    bool readyTimeButton = true;
 
     /// <summary>
     /// Clears the flags and log, gathers presses for 0.35 s, then sets the flag of the binding that
@@ -774,22 +774,22 @@ public class OverrideInput : MonoBehaviour
 
                 if (ListBoolKey.Count == ListKeyA.Count)
                 {
-                    List<string> aux = ListKeyA[i];
+                    List<string> listKey = ListKeyA[i];
 
-                    if (aux.Count == DoubleClick1.Count)
+                    if (listKey.Count == PressLog.Count)
                     {
-                        if (DoubleClick1.Count == 2)
+                        if (PressLog.Count == 2)
                         {
-                            if (aux[0].Equals(DoubleClick1[0]) && aux[1].Equals(DoubleClick1[1]))
+                            if (listKey[0].Equals(PressLog[0]) && listKey[1].Equals(PressLog[1]))
                             {
                                 ListBoolKey[i] = true;
                             }
                         }
                         else
                         {
-                            if (DoubleClick1.Count == 1)
+                            if (PressLog.Count == 1)
                             {
-                                if (aux[0].Equals(DoubleClick1[0]))
+                                if (listKey[0].Equals(PressLog[0]))
                                 {
                                     ListBoolKey[i] = true;
                                 }
@@ -814,9 +814,9 @@ public class OverrideInput : MonoBehaviour
         yield return new WaitForSeconds(0.35f);
 
         // Nothing logged yet (a key still held): capture goes on and the next key starts it again.
-        if (DoubleClick1.Count == 0)
+        if (PressLog.Count == 0)
         {
-            w = true;
+            readyTimeButton = true;
             yield break;
         }
 
@@ -827,23 +827,23 @@ public class OverrideInput : MonoBehaviour
 
                 for (int j = 0; j < nameAxis.Length; j++)
                 {
-                    if (DoubleClick1.Count > 0)
+                    if (PressLog.Count > 0)
                     {
 
-                        if (DoubleClick1[0].Equals(nameAxis[j]))
+                        if (PressLog[0].Equals(nameAxis[j]))
                         {
-                            ListKeyA[i].Add(DoubleClick1[0]);
-                            DoubleClick1.Clear();
+                            ListKeyA[i].Add(PressLog[0]);
+                            PressLog.Clear();
                         }
-                        else if (Array.IndexOf(nameAxis, DoubleClick1[0]) < 0)
+                        else if (Array.IndexOf(nameAxis, PressLog[0]) < 0)
                         {
                             // One press or two, as a read window keeps its first two entries.
-                            for (int k = 0; k < DoubleClick1.Count && k < 2; k ++)
+                            for (int k = 0; k < PressLog.Count && k < 2; k ++)
                             {
 
-                                ListKeyA[i].Add(DoubleClick1[k]);
+                                ListKeyA[i].Add(PressLog[k]);
                             }
-                            DoubleClick1.Clear();
+                            PressLog.Clear();
                         }
 
                     }
@@ -853,8 +853,8 @@ public class OverrideInput : MonoBehaviour
             else
             {
                 // Any binding that is not empty ends capture and allows the next remap.
-                WaitButton1 = false;
-                w = true;
+                WaitingButton = false;
+                readyTimeButton = true;
             }
         }
     }
@@ -872,15 +872,15 @@ public class OverrideInput : MonoBehaviour
             int listN = 0;
 
             // Saved data holds two slots per binding, with " " marking an empty slot.
-            string[] aux = PlayerPrefs.GetString("SettingsKey").Split(separators.ToCharArray(),StringSplitOptions.RemoveEmptyEntries);
+            string[] savedKeys = PlayerPrefs.GetString("SettingsKey").Split(separators.ToCharArray(),StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < PlayerPrefs.GetInt("listLenghtSettingsKey"); i++)
             {
-                if (listN < ListKeyA.Count && i < aux.Length)
+                if (listN < ListKeyA.Count && i < savedKeys.Length)
                 {
-                    if (aux[i] != " ")
+                    if (savedKeys[i] != " ")
                     {
-                        ListKeyA[listN].Add(aux[i]);
+                        ListKeyA[listN].Add(savedKeys[i]);
                     }
                     // Each odd index closes a pair, moving on to the next binding list.
                     if (i % 2 == 1)
@@ -896,13 +896,13 @@ public class OverrideInput : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("listLenghtSettingsKey"))
         {
-            string[] aux = PlayerPrefs.GetString("SettingsKey").Split(separators.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            string[] savedKeys = PlayerPrefs.GetString("SettingsKey").Split(separators.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < PlayerPrefs.GetInt("listLenghtSettingsKey"); i++)
             {
-                if (i < aux.Length)
+                if (i < savedKeys.Length)
                 {
-                    Debug.Log(aux[i]);
+                    Debug.Log(savedKeys[i]);
                 }
             }
         }
@@ -913,16 +913,16 @@ public class OverrideInput : MonoBehaviour
         // The saved length is always twice the binding count, e.g. 8 lists give 16 slots.
         PlayerPrefs.SetInt("listLenghtSettingsKey", ListKeyA.Count * 2);
         string inputKey = string.Empty;
-        foreach (List<string> aux in ListKeyA)
+        foreach (List<string> listKey in ListKeyA)
         {
             // Every list writes its pair, " " for an empty slot, so each loads into its own binding.
-            if (aux.Count == 2)
+            if (listKey.Count == 2)
             {
-                inputKey += aux[0] + separators + aux[1] + separators;
+                inputKey += listKey[0] + separators + listKey[1] + separators;
             }
             else
             {
-                inputKey += (aux.Count == 1 ? aux[0] : " ") + separators + " " + separators;
+                inputKey += (listKey.Count == 1 ? listKey[0] : " ") + separators + " " + separators;
             }
         }
         PlayerPrefs.SetString("SettingsKey", inputKey);

@@ -322,12 +322,12 @@ public class PlayerCharacterMotor : MonoBehaviour
 		
 		if(PlayerControls.IsMoving()) {
 			velocity = controller.velocity.magnitude / speed[mode];
-			Vector3 d1 = Vector3.zero;
+			Vector3 dFrontal = Vector3.zero;
 			if(PlayerControls.IsActive(PlayerControls.Axis.moveFrontal)) { // vertical movement
 				if(PlayerControls.IsPositive(PlayerControls.Axis.moveFrontal)) {
-					d1 = forwardDirection;
+					dFrontal = forwardDirection;
 				} else if(PlayerControls.IsNegative(PlayerControls.Axis.moveFrontal)) {
-						d1 = -forwardDirection;
+						dFrontal = -forwardDirection;
 				}
 				velocity += maxVelocityAccel;
 				float maxDegree = PlayerControls.IsNegative(PlayerControls.Axis.moveFrontal) ? maxBackwardsDegree : maxForwardDegree;
@@ -335,20 +335,20 @@ public class PlayerCharacterMotor : MonoBehaviour
 					velocity = maxDegree;
 				}
 			}
-			Vector3 d2 = Vector3.zero;
+			Vector3 dSide = Vector3.zero;
 			if(PlayerControls.IsActive(PlayerControls.Axis.moveSide)) { // horizontal displacement
 				if(PlayerControls.IsPositive(PlayerControls.Axis.moveSide)) {
-					d2 = ToRight(forwardDirection);
+					dSide = ToRight(forwardDirection);
 				} else if(PlayerControls.IsNegative(PlayerControls.Axis.moveSide)) {
-						d2 = ToLeft(forwardDirection);
+						dSide = ToLeft(forwardDirection);
 				}
 				velocity += maxVelocityAccel;
 				if(velocity > maxSidewaysDegree) {
 					velocity = maxSidewaysDegree;
 				}
 			}
-			d = d1 + d2;
-			if(d1 == Vector3.zero || d2 == Vector3.zero) { // direction allows only forward-back or right-left
+			d = dFrontal + dSide;
+			if(dFrontal == Vector3.zero || dSide == Vector3.zero) { // direction allows only forward-back or right-left
 				d = d.normalized * d.sqrMagnitude;
 			}
 			direction = d;

@@ -10,7 +10,7 @@ public class Respawn : MonoBehaviour {
 	int level;
 	GameObject player;
 	GameObject respEnemy;
-	GameObject targetRom;
+	GameObject targetRoom;
 	string namePrefab;
 	// Use this for initialization
 
@@ -28,10 +28,10 @@ public class Respawn : MonoBehaviour {
 		// The coroutine clears ready and nothing here sets it again, so each component spawns
 		// once, half a second after the first Update.
 		if (ready)
-			StartCoroutine (Res ());
+			StartCoroutine (SpawnEnemy ());
 	}
 
-	IEnumerator Res(){
+	IEnumerator SpawnEnemy(){
 		ready = false;
 		yield return new WaitForSeconds (0.5f);
 		level = player.GetComponent<СharacteristicsHero> ().level;
@@ -40,7 +40,7 @@ public class Respawn : MonoBehaviour {
 			level = prefabEnemy.Length;
 		}
 		namePrefab = prefabEnemy [level-1].GetComponent<Item> ().prefab;
-		targetRom = inventory.targetRoom;
+		targetRoom = inventory.targetRoom;
 		respEnemy = Instantiate (Resources.Load<GameObject> (namePrefab));
 		// The agent is off while the enemy is moved and reparented, then re-enabled at the spawn
 		// point.
@@ -52,7 +52,7 @@ public class Respawn : MonoBehaviour {
 			respEnemy.GetComponent<Wizard> ().startPoint = this.gameObject.transform;
 		}
 		respEnemy.transform.position = this.gameObject.transform.position;
-		respEnemy.transform.SetParent (targetRom.transform);
+		respEnemy.transform.SetParent (targetRoom.transform);
 
 
 

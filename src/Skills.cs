@@ -61,23 +61,23 @@ public class Skills: MonoBehaviour{
 			}
 			break;
 		case "Пробуждение чувства боли":
-			bool checkW = false;
+			bool checkWeapon = false;
 			// The check passes when the equipped type is listed in monkWeapon, or when no weapon
 			// is equipped.
 			foreach (string item in monkWeapon) {
 				if (inventory.GetWeapon () != null) {
 					if (inventory.GetWeapon ().typeWeapon.Equals (item)) {
-						checkW = true;
+						checkWeapon = true;
 						break;
 					}
 				}	else {
-					checkW = true;
+					checkWeapon = true;
 					break;
 				}
 			}
 			// On failure the bonus range, attack type and armor addend are reset, so values from a
 			// previous call do not linger.
-			if (!checkW) {
+			if (!checkWeapon) {
 				//если проверка провалена то скилл не действипельный
 				addDamageMin = 0;
 				addDamageMax = 0;

@@ -39,8 +39,8 @@ public class Wizard : MonoBehaviour
     private Vector3 speed;
     private Vector3 oldPosition;
     private bool death;
-    private bool re;
-    private bool read;
+    private bool readyPatrool;
+    private bool readyMoove;
 
     public GameObject targetParticleAttack;
     public float maxDistance;
@@ -86,7 +86,7 @@ public class Wizard : MonoBehaviour
         startPosition = gameObject.transform.localPosition;
         oldPosition = transform.position;
         rb = GetComponent<Rigidbody>();
-        read = true;
+        readyMoove = true;
         animator.SetBool("move_forward", false);
         animator.SetBool("attack_short_001", false);
         healthText = transform.Find("Canvas/UI/Health").GetComponent<TextMesh>();
@@ -101,7 +101,7 @@ public class Wizard : MonoBehaviour
         enemyPatrool = GetComponent<EnemyPatrool>();
         oldPoint = -1;
         targetPoint = 0;
-        re = true;
+        readyPatrool = true;
         // Facing is set by hand through LookAt and Rotate, so the agent must not turn the body
         // itself.
         agent.updateRotation = false;
@@ -169,11 +169,12 @@ public class Wizard : MonoBehaviour
                     distancePatrool = Vector3.Distance(transform.position, target.transform.position);
 
                     // Patrol needs at least two points. The point advances when the enemy is
-                    // within 1.8 of it. re blocks a second advance during the 2 second wait.
+                    // within 1.8 of it. readyPatrool blocks a second advance during the 2 second
+                    // wait.
                     if (enemyPatrool != null && enemyPatrool.patroolPoint.Count > 1)
                     {
                         startPoint = enemyPatrool.patroolPoint[targetPoint];
-                        if (re && distancePatrool < 1.8f)
+                        if (readyPatrool && distancePatrool < 1.8f)
                             StartCoroutine(Patrool());
                     }
                     Rotate();
@@ -192,12 +193,12 @@ public class Wizard : MonoBehaviour
     }
 
     /// <summary>
-    /// read is false while an attack is playing, so no new move order is given then. At a distance
-    /// of 20 or more this method gives no move order, even if visible is raised.
+    /// readyMoove is false while an attack is playing, so no new move order is given then. At a
+    /// distance of 20 or more this method gives no move order, even if visible is raised.
     /// </summary>
     private void Mooving()
     {
-        if (read)
+        if (readyMoove)
         {
             if (distance <= 20 && distance > 10.5f)
             {
@@ -213,11 +214,11 @@ public class Wizard : MonoBehaviour
                 Moove(coordM);
             }
         }
-        // GoblAtt clears raund at once, so only one attack runs at a time. The next attack can
+        // WizardAttack clears raund at once, so only one attack runs at a time. The next attack can
         // start 3 seconds after the previous one began.
         if (distance <= 10.5f && raund)
         {
-            StartCoroutine(GoblAtt());
+            StartCoroutine(WizardAttack());
         }
     }
     /// <summary>
@@ -244,16 +245,16 @@ public class Wizard : MonoBehaviour
         }
 
         maxDistance = distanceToHit[0];
-        int iter = 0;
+        int farthest = 0;
         for (int i = 1; i < 36; i++)
         {
             if (maxDistance < distanceToHit[i])
             {
                 maxDistance = distanceToHit[i];
-                iter = i;
+                farthest = i;
             }
         }
-        coordM = coordinateHit[iter];
+        coordM = coordinateHit[farthest];
 
     }
 
@@ -278,7 +279,7 @@ public class Wizard : MonoBehaviour
     private IEnumerator Patrool()
     {
 
-        re = false;
+        readyPatrool = false;
 
         // Both indices step together modulo the point count. With 3 points targetPoint runs 0, 1,
         // 2, 0.
@@ -286,7 +287,7 @@ public class Wizard : MonoBehaviour
         targetPoint = (targetPoint + 1) % enemyPatrool.patroolPoint.Count;
 
         yield return new WaitForSeconds(2);
-        re = true;
+        readyPatrool = true;
     }
     private IEnumerator OffCanvas()
     {
@@ -299,10 +300,10 @@ public class Wizard : MonoBehaviour
     /// unit. Movement resumes after 1 second. After 2 more seconds the particle returns to this
     /// enemy and raund is set again.
     /// </summary>
-    private IEnumerator GoblAtt()
+    private IEnumerator WizardAttack()
     {
         raund = false;
-        read = false;
+        readyMoove = false;
         transform.LookAt(player.transform);
         agent.SetDestination(transform.position);
         Transform partAtt = transform.Find("particle_attack_short_01");
@@ -313,7 +314,7 @@ public class Wizard : MonoBehaviour
         GetComponent<СharacteristicsHero>().Attack(player,null);
         yield return new WaitForSeconds(1);
         animator.SetBool("attack_short_001", false);
-        read = true;
+        readyMoove = true;
         agent.SetDestination(player.transform.position);
         yield return new WaitForSeconds(2);
         partAtt.parent = transform;

@@ -269,9 +269,9 @@ public class DropRules : LevelRules
         GameObject goblin = Host.Find(Room + "Goblin");
         Transform room = goblin.transform.parent;
         DropList drop = goblin.GetComponent<DropList>();
-        DropList.DL food = drop.dropList0[0];
-        drop.dropList0 = new[] { food, new DropList.DL { dropList = new[] { drop.dropList0[1].dropList[0] } }, food };
-        foreach (DropList.DL group in drop.dropList0)
+        DropList.DropGroup food = drop.dropList0[0];
+        drop.dropList0 = new[] { food, new DropList.DropGroup { dropList = new[] { drop.dropList0[1].dropList[0] } }, food };
+        foreach (DropList.DropGroup group in drop.dropList0)
         {
             group.dropList[0].tag = "Untagged";
         }
